@@ -49,9 +49,9 @@ public class Buyer : MonoBehaviour {
             SFun.getChildGameObject(sc.prefsMenu, "stop" + i + "_check").SetActive(false);
             SFun.getChildGameObject(sc.prefsMenu, "brake" + i + "_check").SetActive(false);
 
-            SFun.getChildGameObject(sc.prefsMenu, "engine" + i + "_check").GetComponent<Image>().color = freeColor;
-            SFun.getChildGameObject(sc.prefsMenu, "stop" + i + "_check").GetComponent<Image>().color = freeColor;
-            SFun.getChildGameObject(sc.prefsMenu, "brake" + i + "_check").GetComponent<Image>().color = freeColor;
+            SFun.getChildGameObject(sc.prefsMenu, "engine" + i).GetComponent<Image>().color = freeColor;
+            SFun.getChildGameObject(sc.prefsMenu, "stop" + i).GetComponent<Image>().color = freeColor;
+            SFun.getChildGameObject(sc.prefsMenu, "brake" + i).GetComponent<Image>().color = freeColor;
         }
         for (int i=1;i<=mc.currentPrefs.currentEngine;i++) {
 			SFun.getChildGameObject(sc.prefsMenu, "engine" + i).GetComponent<Image>().color = buyedColor;
@@ -105,6 +105,7 @@ public class Buyer : MonoBehaviour {
 		if(mc.currentPrefs.currentBrake >= 2 && mc.currentPrefs.currentEngine >= 2 && mc.currentPrefs.currentStop == 2){
 			GetComponent<MissionController>().startMission(14, 1);
 		}
+		GetComponent<MissionController>().startMission(15, allWag);
 
 		// Each wagon adds 0.03, so 10 wagons give 0.3. If that passes the current engine's
 		// slowSpeed, it is set just below it: with slowSpeed 0.25 it becomes 0.15.

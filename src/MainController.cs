@@ -1694,6 +1694,8 @@ public class MainController : MonoBehaviour {
 			}
 		}
 
+		gameObject.GetComponent<MissionController>().startMission(6, 1);
+
 		googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Game click").SetEventAction("Wiper"));
 	}
 		

@@ -1886,7 +1886,7 @@ public class Manager : MonoBehaviour
         }
         else
         {
-            GetComponent<Admob>().GameOver();
+            GetComponent<AdmobController>().GameOver();
         }
 
         countGames++;

@@ -63,12 +63,12 @@ public class MissionController : MonoBehaviour {
 	/// <summary>
 	/// Maps progress saved under the older numbering into the current per-mission JSON entries,
 	/// e.g. old "mission2pass" becomes mission 3 and old "mission3km" becomes mission 2. It runs on
-	/// every Start and removes no old keys, so any nonzero old key rewrites its new entry on each
-	/// launch.
+	/// every Start and removes no old keys, so an old key is migrated only while its new entry is
+	/// still empty, and progress saved since is kept.
 	/// </summary>
 	private void migrationMissions(){
 
-		if (PlayerPrefs.GetInt ("mission1station") != 0) {
+		if (PlayerPrefs.GetInt ("mission1station") != 0 && PlayerPrefs.GetString ("mission1").Equals (string.Empty)) {
 			Mission m1 = new Mission ();
 			m1.value = PlayerPrefs.GetInt ("mission1station");
 			if (PlayerPrefs.GetInt ("mission1") != 0) {
@@ -77,7 +77,7 @@ public class MissionController : MonoBehaviour {
 			string json1 = JsonUtility.ToJson (m1); 
 			PlayerPrefs.SetString("mission1",json1);
 		}
-		if (PlayerPrefs.GetInt ("mission2pass") != 0) {
+		if (PlayerPrefs.GetInt ("mission2pass") != 0 && PlayerPrefs.GetString ("mission3").Equals (string.Empty)) {
 			Mission m3 = new Mission ();
 			m3.value = PlayerPrefs.GetInt ("mission2pass");
 			if (PlayerPrefs.GetInt ("mission2") != 0) {
@@ -86,7 +86,7 @@ public class MissionController : MonoBehaviour {
 			string json3 = JsonUtility.ToJson (m3);
 			PlayerPrefs.SetString ("mission3", json3);
 		}
-		if (PlayerPrefs.GetInt ("mission3km") != 0) {
+		if (PlayerPrefs.GetInt ("mission3km") != 0 && PlayerPrefs.GetString ("mission2").Equals (string.Empty)) {
 			Mission m2 = new Mission ();
 			m2.value = PlayerPrefs.GetInt ("mission3km");
 			m2.tempvalue = PlayerPrefs.GetInt ("mission3countkm");
@@ -96,7 +96,7 @@ public class MissionController : MonoBehaviour {
 			string json2 = JsonUtility.ToJson (m2); 
 			PlayerPrefs.SetString("mission2",json2);
 		}
-		if (PlayerPrefs.GetInt ("mission4") != 0) {
+		if (PlayerPrefs.GetInt ("mission4") != 0 && PlayerPrefs.GetString ("mission8").Equals (string.Empty)) {
 			Mission m8 = new Mission ();
 			// The old flag kept no count, so a fixed value of 150 is stored alongside completed.
 			m8.value = 150;
@@ -104,7 +104,7 @@ public class MissionController : MonoBehaviour {
 			string json8 = JsonUtility.ToJson (m8); 
 			PlayerPrefs.SetString("mission8",json8);
 		}
-		if (PlayerPrefs.GetInt ("mission6beep") != 0) {
+		if (PlayerPrefs.GetInt ("mission6beep") != 0 && PlayerPrefs.GetString ("mission5").Equals (string.Empty)) {
 			Mission m5 = new Mission ();
 			m5.value = PlayerPrefs.GetInt ("mission6beep");
 			if (PlayerPrefs.GetInt ("mission6") != 0) {
@@ -113,7 +113,7 @@ public class MissionController : MonoBehaviour {
 			string json5 = JsonUtility.ToJson (m5); 
 			PlayerPrefs.SetString("mission5",json5);
 		}
-		if (PlayerPrefs.GetInt ("mission7stop") != 0) {
+		if (PlayerPrefs.GetInt ("mission7stop") != 0 && PlayerPrefs.GetString ("mission7").Equals (string.Empty)) {
 			Mission m7 = new Mission ();
 			m7.value = PlayerPrefs.GetInt ("mission7stop");
 			if (PlayerPrefs.GetInt ("mission7") != 0) {
@@ -122,7 +122,7 @@ public class MissionController : MonoBehaviour {
 			string json7 = JsonUtility.ToJson (m7); 
 			PlayerPrefs.SetString("mission7",json7);
 		}
-		if (PlayerPrefs.GetInt ("mission8st") != 0) {
+		if (PlayerPrefs.GetInt ("mission8st") != 0 && PlayerPrefs.GetString ("mission12").Equals (string.Empty)) {
 			Mission m12 = new Mission ();
 			m12.value = PlayerPrefs.GetInt ("mission8st");
 			if (PlayerPrefs.GetInt ("mission8") != 0) {
@@ -131,7 +131,7 @@ public class MissionController : MonoBehaviour {
 			string json12 = JsonUtility.ToJson (m12); 
 			PlayerPrefs.SetString("mission12",json12);
 		}
-		if (PlayerPrefs.GetInt ("mission9pass") != 0) {
+		if (PlayerPrefs.GetInt ("mission9pass") != 0 && PlayerPrefs.GetString ("mission16").Equals (string.Empty)) {
 			Mission m16 = new Mission ();
 			m16.value = PlayerPrefs.GetInt ("mission9pass");
 			if (PlayerPrefs.GetInt ("mission9") != 0) {
@@ -140,14 +140,14 @@ public class MissionController : MonoBehaviour {
 			string json16 = JsonUtility.ToJson (m16); 
 			PlayerPrefs.SetString("mission16",json16);
 		}
-		if (PlayerPrefs.GetInt ("mission10") != 0) {
+		if (PlayerPrefs.GetInt ("mission10") != 0 && PlayerPrefs.GetString ("mission11").Equals (string.Empty)) {
 			Mission m11 = new Mission ();
 			m11.value = 1;
 			m11.completed = true;
 			string json11 = JsonUtility.ToJson (m11); 
 			PlayerPrefs.SetString("mission11",json11);
 		}
-		if (PlayerPrefs.GetInt ("mission11km") != 0) {
+		if (PlayerPrefs.GetInt ("mission11km") != 0 && PlayerPrefs.GetString ("mission18").Equals (string.Empty)) {
 			Mission m18 = new Mission ();
 			m18.value = PlayerPrefs.GetInt ("mission11km");
 			m18.tempvalue = PlayerPrefs.GetInt ("mission11countkm");
@@ -157,7 +157,7 @@ public class MissionController : MonoBehaviour {
 			string json18 = JsonUtility.ToJson (m18); 
 			PlayerPrefs.SetString("mission18",json18);
 		}
-		if (PlayerPrefs.GetInt ("mission13station") != 0) {
+		if (PlayerPrefs.GetInt ("mission13station") != 0 && PlayerPrefs.GetString ("mission19").Equals (string.Empty)) {
 			Mission m19 = new Mission ();
 			m19.value = PlayerPrefs.GetInt ("mission13station");
 			if (PlayerPrefs.GetInt ("mission13") != 0) {
