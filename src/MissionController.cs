@@ -254,6 +254,7 @@ public class MissionController : MonoBehaviour {
 		
 		if(missionS.value >= missionLimits[mission-1]){
 			missionS.completed = true;
+			PlayerPrefs.SetString("mission"+mission, JsonUtility.ToJson (missionS));
 			setMissionComplete(mission);
 		}
 
