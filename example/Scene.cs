@@ -194,10 +194,11 @@ public static class Scene
 		for (int i = 0; i < 4; i++)
 		{
 			mc.allEngine.Add(new Train.Engine {
-				slowSpeed = 0.3f + 0.1f * i, slowSpeedLimit = 40 + 10 * i,
-				middleSpeed = 0.2f + 0.05f * i, middleSpeedLimit = 80 + 10 * i,
-				highSpeed = 0.1f + 0.05f * i, highSpeedLimit = 120 + 20 * i });
-			mc.allStop.Add(new Train.Stop { slowStop = 0.3f + 0.1f * i, middleStop = 0.4f + 0.1f * i, highStop = 0.5f + 0.1f * i });
+				slowSpeed = 0.5f + 0.1f * i, slowSpeedLimit = 40 + 10 * i,
+				middleSpeed = 0.4f + 0.05f * i, middleSpeedLimit = 80 + 10 * i,
+				highSpeed = 0.35f + 0.05f * i, highSpeedLimit = 120 + 20 * i });
+			// Every rate stays above the drag of ten wagons (0.3), so a full train still starts and brakes.
+			mc.allStop.Add(new Train.Stop { slowStop = 0.4f + 0.1f * i, middleStop = 0.5f + 0.1f * i, highStop = 0.6f + 0.1f * i });
 			mc.allBrake.Add(new Train.Brake { emergencyStop = emergency[i] });
 			mc.engineSprites.Add(Blank());
 			mc.stopSprites.Add(Blank());

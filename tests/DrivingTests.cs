@@ -26,12 +26,14 @@ public class DrivingTests
 		GameObject oncoming = Play.Field<List<GameObject>>(Play.Main, "trainArray")[0];
 		float z0 = oncoming.transform.position.z;
 		Play.Run("press speed_slider", "slide speed_slider 120");
-		Assert.Equal(0.21, Step(), 4); // slowSpeed 0.3 - 3 wagons * 0.03
+		Assert.Equal(0.41, Step(), 4); // slowSpeed 0.5 - 3 wagons * 0.03
 		Assert.Equal(z0 - 100f / 30, oncoming.transform.position.z, 3);
-		Play.Run("wait 10");
-		Assert.Equal(0.11, Step(), 4); // middleSpeed 0.2 - 0.09
+		Play.Run("wait 4");
+		Assert.Equal(0.31, Step(), 4); // middleSpeed 0.4 - 0.09
 		Assert.True(Rot("speed_arrow") == Quaternion.Euler(0, 0, -Play.Speed / 0.8f));
 		Assert.True(Rot("taho_arrow") == Quaternion.Euler(0, 0, -Play.Speed / 1.1f));
+		Play.Run("wait 4");
+		Assert.Equal(0.26, Step(), 4); // highSpeed 0.35 - 0.09
 		float camZ = 0;
 		for (int i = 0; i < 300 && oncoming != null; i++)
 		{
@@ -40,13 +42,13 @@ public class DrivingTests
 		}
 		Assert.True(oncoming == null); // destroyed on reaching 50 behind the camera
 		Assert.Equal(camZ - 50, oncoming.transform.position.z, 3);
-		Play.Run("wait 11");
-		Assert.Equal(0.01, Step(), 4); // highSpeed 0.1 - 0.09
+		Play.Run("wait 8");
 		Assert.True(Play.Camera.position.z > 1000);
 		Assert.Equal("1 km", Play.Text("countkm"));
 		Assert.Equal(1, PlayerPrefs.GetInt("countkm"));
 		Play.Run("release speed_slider");
-		Assert.Equal(-0.41, Step(), 4); // highStop 0.5 - 0.09
+		Assert.Equal(-0.26, Step(), 4); // at the limit 120 the last rate stays
+		Assert.Equal(-0.51, Step(), 4); // highStop 0.6 - 0.09
 		Play.Run("wait 12");
 		Assert.Equal(Enums.TrainState.None, MainController.trainState);
 		Assert.Equal(0f, Play.Speed);
@@ -98,11 +100,11 @@ public class DrivingTests
 		Go(2, "{\"wagonReserve\":3,\"wagonCoupe\":2,\"currentEngine\":3}");
 		Play.Run("click next");
 		Play.Run("press speed_slider", "slide speed_slider 180");
-		Assert.Equal(0.45, Step(), 4); // engine 4: 0.6 - 5 * 0.03
+		Assert.Equal(0.65, Step(), 4); // engine 4: 0.8 - 5 * 0.03
 		Play.Run("wait 6");
-		Assert.Equal(0.2, Step(), 4); // 0.35 - 0.15
-		Play.Run("wait 11");
-		Assert.Equal(0.1, Step(), 4); // 0.25 - 0.15
+		Assert.Equal(0.4, Step(), 4); // 0.55 - 0.15
+		Play.Run("wait 3");
+		Assert.Equal(0.35, Step(), 4); // 0.5 - 0.15
 		Assert.True(Play.Speed > 121);
 
 		// no scene engine is outweighed by 10 wagons: give engine 1 the slowSpeed 0.25 of the code's comment
@@ -121,13 +123,13 @@ public class DrivingTests
 		Go(1, "{\"wagonReserve\":3,\"currentEngine\":3,\"currentStop\":2,\"currentBrake\":2}");
 		Play.Run("click next");
 		Play.Run("press speed_slider", "slide speed_slider 180", "wait 14");
-		Assert.InRange(Play.Speed, 120f, 120.17f); // clamped to 120, then one step of 0.25 - 0.09
+		Assert.InRange(Play.Speed, 120f, 120.42f); // clamped to 120, then one step of 0.5 - 0.09
 		Play.Run("release speed_slider");
-		Assert.Equal(-0.61, Step(), 4); // stop 3 highStop 0.7 - 0.09
+		Assert.Equal(-0.71, Step(), 4); // stop 3 highStop 0.8 - 0.09
 		Play.Run("press stop_button");
 		Assert.Equal(-1.91, Step(), 4); // brake 3: 2 - 0.09
 		Play.Run("release stop_button");
-		Assert.Equal(-0.61, Step(), 4);
+		Assert.Equal(-0.71, Step(), 4);
 	}
 
 	// SV split 1/2, 1/3, 1/5 per wagon; emergency fine 0.8/0.5/0.3/0.1 of the fares by brake; money floors at 0.
@@ -203,8 +205,8 @@ public class DrivingTests
 	// Open, board, close at the start station
 	static void Board() => Play.Run("click doors", "wait 3.2", "click doors", "wait 1.6");
 
-	// Drive to rest short of the station at 2050 (about z 1785), spawning the stations ahead
-	static void Drive() => Play.Run("press speed_slider", "slide speed_slider 120", "wait 22", "release speed_slider", "wait 12");
+	// Drive to rest short of the station at 2050 (about z 1560 to 1660), spawning the stations ahead
+	static void Drive() => Play.Run("press speed_slider", "slide speed_slider 120", "wait 15", "release speed_slider", "wait 20");
 
 	// The speed change of one frame
 	static float Step()
