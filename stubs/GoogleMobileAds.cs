@@ -31,12 +31,11 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		bool loaded;
-		public bool shown;
 
 		public InterstitialAd(string adUnitId) { }
 
 		public void LoadAd(AdRequest request) { loaded = true; }
 		public bool IsLoaded() { return loaded; }
-		public void Show() { shown = true; UnityEngine.Debug.Log("Interstitial shown"); }
+		public void Show() { UnityEngine.Debug.Log("Interstitial shown"); }
 	}
 }

@@ -1,15 +1,10 @@
-// Stand-in for the engine's inspector attributes HideInInspector and SerializeField (markers only).
+// Stand-in for the engine's inspector attribute HideInInspector (a marker only).
 using System;
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
 	{
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the engine's UnityEngine.Component and UnityEngine.Behaviour: a part of a game object.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -10,11 +8,6 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return owner; }
-		}
-
-		public Transform transform
-		{
-			get { return owner == null ? null : owner.transform; }
 		}
 
 		// The name of the object it is on.
@@ -33,21 +26,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			return owner.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -70,11 +48,6 @@ namespace UnityEngine
 		{
 			get { return enabledValue; }
 			set { enabledValue = value; }
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledValue && owner != null && owner.activeInHierarchy; }
 		}
 	}
 }

@@ -10,11 +10,6 @@ namespace UnityEngine
 			Console.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Log("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log("Error: " + message);

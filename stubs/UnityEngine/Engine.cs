@@ -40,7 +40,7 @@ namespace UnityEngine
 			loaded = false;
 			frameCount = 0;
 			time = 0;
-			Time.Set(0, 0, 0);
+			Time.Set(0, 0);
 			Input.Clear();
 			EventSystem.current = new EventSystem();
 			Screen.Reset();
@@ -74,7 +74,7 @@ namespace UnityEngine
 
 			frameCount++;
 			time += deltaTime;
-			Time.Set(deltaTime, time, frameCount);
+			Time.Set(deltaTime, time);
 			Input.BeginFrame();
 
 			RunStarts();
@@ -116,7 +116,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Selects the object and, if it is active in the scene and has an enabled, interactable Button,
+		// Selects the object and, if it is active in the scene and has an enabled Button,
 		// invokes its onClick. Returns whether it did.
 		public static bool Click(GameObject go)
 		{
@@ -124,7 +124,7 @@ namespace UnityEngine
 			if (go == null || !go.IsLive)
 				return false;
 			Button button = go.GetComponent<Button>();
-			if (button == null || !button.enabled || !button.interactable)
+			if (button == null || !button.enabled)
 				return false;
 			button.onClick.Invoke();
 			return true;
@@ -140,19 +140,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Every live scene object (prefabs left out), active or not, in creation order.
-		public static GameObject[] Objects
-		{
-			get
-			{
-				List<GameObject> live = new List<GameObject>();
-				foreach (GameObject go in objects)
-					if (go.InScene)
-						live.Add(go);
-				return live.ToArray();
-			}
-		}
-
 		// The scene's root objects (prefabs left out), active or not, in creation order.
 		public static GameObject[] Roots()
 		{
@@ -161,11 +148,6 @@ namespace UnityEngine
 				if (go.InScene && go.transformValue.parentValue == null)
 					roots.Add(go);
 			return roots.ToArray();
-		}
-
-		public static bool IsLoaded
-		{
-			get { return loaded; }
 		}
 
 		internal static void RegisterObject(GameObject go)
@@ -253,19 +235,6 @@ namespace UnityEngine
 					Stop(c);
 		}
 
-		internal static void StopCoroutine(Coroutine c)
-		{
-			if (c != null)
-				Stop(c);
-		}
-
-		internal static void StopAllCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (ReferenceEquals(c.owner, owner))
-					Stop(c);
-		}
-
 		private static void Stop(Coroutine c)
 		{
 			c.done = true;
@@ -297,7 +266,7 @@ namespace UnityEngine
 			WaitForSeconds seconds = wait as WaitForSeconds;
 			if (seconds != null)
 				c.resumeTime = time + seconds.seconds;
-			if (wait is IEnumerator && !(wait is CustomYieldInstruction))
+			if (wait is IEnumerator)
 				wait = StartCoroutine(c.owner, (IEnumerator)wait);
 			c.waitingFor = wait;
 		}
@@ -331,8 +300,6 @@ namespace UnityEngine
 				return false;
 			if (wait is WaitForSeconds)
 				return time + 1e-6 >= c.resumeTime;
-			if (wait is CustomYieldInstruction)
-				return !((CustomYieldInstruction)wait).keepWaiting;
 			return true;
 		}
 

@@ -10,11 +10,6 @@ namespace UnityEngine.EventSystems
 
 		// The control the host last clicked (Engine.Click).
 		public GameObject currentSelectedGameObject { get; set; }
-
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			currentSelectedGameObject = selected;
-		}
 	}
 
 	// Pointer events, in a plain shape: the scene adds listeners, the host invokes them for its

@@ -6,16 +6,9 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	public abstract class UnityEventBase
 	{
 		internal List<Delegate> listeners = new List<Delegate>();
-
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
 
 		// A copy with its own listener list, for Instantiate.
 		internal UnityEventBase Copy()
@@ -33,35 +26,11 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			listeners.RemoveAll(d => d.Equals(call));
-		}
-
 		// Calls the listeners in the order they were added.
 		public void Invoke()
 		{
 			foreach (Delegate d in listeners.ToArray())
 				((UnityAction)d)();
-		}
-	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			listeners.RemoveAll(d => d.Equals(call));
-		}
-
-		public void Invoke(T0 arg0)
-		{
-			foreach (Delegate d in listeners.ToArray())
-				((UnityAction<T0>)d)(arg0);
 		}
 	}
 }

@@ -12,18 +12,8 @@ namespace UnityEngine
 		// A prefab is kept outside the scene: no lifecycle calls, not found, not listed.
 		internal bool isPrefab;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		// A fresh object gets a Transform, goes to the scene root and is known to the loop; a
@@ -42,11 +32,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return transformValue; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -107,43 +92,14 @@ namespace UnityEngine
 			return Engine.Find(name);
 		}
 
+		// Constructs the component with its parameterless constructor, so field initialisers run.
 		public T AddComponent<T>() where T : Component
 		{
-			return (T)AddComponent(typeof(T));
-		}
-
-		// Constructs the component with its parameterless constructor, so field initialisers run.
-		// Adding a RectTransform replaces the object's Transform, as the engine does.
-		public Component AddComponent(Type type)
-		{
-			if (typeof(Transform).IsAssignableFrom(type))
-				return ReplaceTransform(type);
-			Component c = (Component)Activator.CreateInstance(type, true);
+			T c = (T)Activator.CreateInstance(typeof(T), true);
 			c.owner = this;
 			components.Add(c);
 			Engine.ComponentAdded(c);
 			return c;
-		}
-
-		private Transform ReplaceTransform(Type type)
-		{
-			Transform old = transformValue;
-			if (type.IsInstanceOfType(old))
-				return old;
-			Transform t = (Transform)Activator.CreateInstance(type, true);
-			t.owner = this;
-			t.position = old.position;
-			t.rotation = old.rotation;
-			t.parentValue = old.parentValue;
-			t.children = old.children;
-			foreach (Transform child in t.children)
-				child.parentValue = t;
-			if (t.parentValue != null)
-				t.parentValue.children[t.parentValue.children.IndexOf(old)] = t;
-			components[components.IndexOf(old)] = t;
-			transformValue = t;
-			old.destroyed = true;
-			return t;
 		}
 
 		// Null when there is none; matches subclasses and interfaces.
@@ -153,14 +109,6 @@ namespace UnityEngine
 				if (!c.destroyed && c is T)
 					return (T)(object)c;
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && type.IsInstanceOfType(c))
-					return c;
-			return null;
 		}
 
 		// In the order they were added.

@@ -21,16 +21,6 @@ namespace UnityEngine
 			Engine.StopCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutine(routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopAllCoroutines(this);
-		}
-
 		internal override void ResetForClone()
 		{
 			awoken = false;
@@ -73,25 +63,5 @@ namespace UnityEngine
 	// Resumes after this frame's coroutine pass (or the next frame's, when yielded between frames).
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
-	}
-
-	// Resumes on the first frame after the yield on which keepWaiting is false.
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public void Reset()
-		{
-		}
 	}
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		// As in the engine, a destroyed object compares equal to null and converts to false.
+		// As in the engine, a destroyed object compares equal to null.
 		public static bool operator ==(Object a, Object b)
 		{
 			bool aNull = IsNull(a);
@@ -30,11 +30,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b)
 		{
 			return !(a == b);
-		}
-
-		public static implicit operator bool(Object o)
-		{
-			return !IsNull(o);
 		}
 
 		private static bool IsNull(Object o)
@@ -69,16 +64,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)CloneObject(original, position, rotation);
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return CloneObject(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return CloneObject(original, position, rotation);
 		}
 
 		// Takes a game object (with its children) out of the hierarchy at once, or removes a

@@ -1,4 +1,4 @@
-// Stand-in for the engine's art, sound and animation components (SpriteRenderer, Terrain, AudioSource, Animation, Camera): they render and play nothing.
+// Stand-in for the engine's art, sound and animation components (SpriteRenderer, Terrain, AudioSource, Animation): they render and play nothing.
 using System;
 using System.Collections.Generic;
 
@@ -6,17 +6,12 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
-
 		// Set by the scene: the size the art would have.
 		public Bounds bounds { get; set; }
 	}
 
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
-
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class TerrainData : Object
@@ -27,10 +22,6 @@ namespace UnityEngine
 	public class Terrain : Behaviour
 	{
 		public TerrainData terrainData { get; set; } = new TerrainData();
-	}
-
-	public class Camera : Behaviour
-	{
 	}
 
 	// Playing from Play until Stop.
@@ -61,7 +52,6 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationState
 	{
-		public string name;
 		public float speed = 1f;
 	}
 
@@ -106,7 +96,6 @@ namespace UnityEngine
 				if (!states.TryGetValue(name, out state))
 				{
 					state = new AnimationState();
-					state.name = name;
 					states[name] = state;
 				}
 				return state;
@@ -119,11 +108,6 @@ namespace UnityEngine
 			startTime = Time.time;
 			endTime = startTime + clipLength;
 			return true;
-		}
-
-		public bool Play(string animation)
-		{
-			return Play();
 		}
 
 		public void Stop()

@@ -37,44 +37,6 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Euler(euler.x, euler.y, euler.z);
-		}
-
-		// Each angle in [0, 360).
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double sinX = 2.0 * (w * x - y * z);
-				double ax, ay, az;
-				if (Math.Abs(sinX) > 0.99999)
-				{
-					ax = Math.Sign(sinX) * Math.PI / 2;
-					ay = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
-					az = 0;
-				}
-				else
-				{
-					ax = Math.Asin(sinX);
-					ay = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-					az = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-				}
-				return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
-			}
-		}
-
-		private static float Degrees(double radians)
-		{
-			double d = radians * 180.0 / Math.PI % 360.0;
-			if (d < 0)
-				d += 360.0;
-			if (d >= 359.9999)
-				d = 0;
-			return (float)d;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

@@ -17,16 +17,5 @@ namespace UnityEngine
 				return min;
 			return generator.Next(min, max);
 		}
-
-		// min and max inclusive.
-		public static float Range(float min, float max)
-		{
-			return min + (float)generator.NextDouble() * (max - min);
-		}
-
-		public static float value
-		{
-			get { return (float)generator.NextDouble(); }
-		}
 	}
 }

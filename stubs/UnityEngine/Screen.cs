@@ -10,25 +10,16 @@ namespace UnityEngine
 
 		public static int height { get; private set; } = DefaultHeight;
 
-		public static bool fullScreen { get; set; } = true;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
+		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-		{
-			SetResolution(width, height, fullscreen);
 		}
 
 		internal static void Reset()
 		{
 			width = DefaultWidth;
 			height = DefaultHeight;
-			fullScreen = true;
 		}
 	}
 }

@@ -36,11 +36,6 @@ namespace UnityEngine
 			get { return heightValue; }
 		}
 
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
-		}
-
 		// The block row by row from its bottom-left corner.
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
@@ -48,11 +43,6 @@ namespace UnityEngine
 			for (int j = 0; j < blockHeight; j++)
 				Array.Copy(pixels, (y + j) * widthValue + x, block, j * blockWidth, blockWidth);
 			return block;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * widthValue + x];
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -77,25 +67,10 @@ namespace UnityEngine
 		{
 		}
 
-		public Texture2D texture { get; private set; }
-
-		public Rect rect { get; private set; }
-
-		public Vector2 pivot { get; private set; }
-
-		// A hundred pixels to the unit, centred.
-		public Bounds bounds
-		{
-			get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); }
-		}
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite sprite = new Sprite();
 			sprite.name = texture == null ? "" : texture.name;
-			sprite.texture = texture;
-			sprite.rect = rect;
-			sprite.pivot = pivot;
 			return sprite;
 		}
 	}

@@ -7,13 +7,10 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 
-		public static int frameCount { get; private set; }
-
-		internal static void Set(float delta, double now, int frame)
+		internal static void Set(float delta, double now)
 		{
 			deltaTime = delta;
 			time = (float)now;
-			frameCount = frame;
 		}
 	}
 }

@@ -24,7 +24,21 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentValue; }
-			set { SetParent(value); }
+			set
+			{
+				if (ReferenceEquals(value, parentValue))
+					return;
+				for (Transform t = value; t != null; t = t.parentValue)
+					if (ReferenceEquals(t, this))
+						throw new InvalidOperationException("Cannot make " + name + " a child of itself or of its own child.");
+				if (parentValue != null)
+					parentValue.children.Remove(this);
+				parentValue = value;
+				if (value != null)
+					value.children.Add(this);
+				Engine.Activated(owner);
+				Engine.StopInactiveCoroutines();
+			}
 		}
 
 		public Transform root
@@ -41,40 +55,6 @@ namespace UnityEngine
 		public int childCount
 		{
 			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
-		{
-			if (ReferenceEquals(newParent, parentValue))
-				return;
-			for (Transform t = newParent; t != null; t = t.parentValue)
-				if (ReferenceEquals(t, this))
-					throw new InvalidOperationException("Cannot make " + name + " a child of itself or of its own child.");
-			if (parentValue != null)
-				parentValue.children.Remove(this);
-			parentValue = newParent;
-			if (newParent != null)
-				newParent.children.Add(this);
-			Engine.Activated(owner);
-			Engine.StopInactiveCoroutines();
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-				if (ReferenceEquals(t, other))
-					return true;
-			return false;
 		}
 
 		// The direct children, as foreach (Transform child in transform) walks them.

@@ -20,15 +20,11 @@ namespace UnityEngine.UI
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite;
 		public Sprite pressedSprite;
-		public Sprite disabledSprite;
 	}
 
 	public class Selectable : MonoBehaviour
 	{
-		public bool interactable { get; set; } = true;
-
 		public SpriteState spriteState { get; set; }
 	}
 
@@ -42,18 +38,12 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
-	// value stays within minValue..maxValue; onValueChanged is raised when it changes.
+	// value stays within minValue..maxValue.
 	public class Slider : Selectable
 	{
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		private float minValueField = 0f;
 		private float maxValueField = 1f;
 		private float valueField = 0f;
-
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
 		public float minValue
 		{
@@ -78,21 +68,12 @@ namespace UnityEngine.UI
 		public float value
 		{
 			get { return valueField; }
-			set
-			{
-				float clamped = Mathf.Clamp(value, minValueField, maxValueField);
-				if (clamped == valueField)
-					return;
-				valueField = clamped;
-				onValueChanged.Invoke(clamped);
-			}
+			set { valueField = Mathf.Clamp(value, minValueField, maxValueField); }
 		}
 	}
 
 	public class ScrollRect : MonoBehaviour
 	{
 		public float horizontalNormalizedPosition { get; set; }
-
-		public float verticalNormalizedPosition { get; set; }
 	}
 }
