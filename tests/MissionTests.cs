@@ -12,11 +12,6 @@ public class MissionTests
 		Play.Missions.checkMission();
 	}
 
-	static MissionController.Mission Saved(int n)
-	{
-		return JsonUtility.FromJson<MissionController.Mission>(PlayerPrefs.GetString("mission" + n));
-	}
-
 	static string Current { get { return Play.Child(Play.Screens.gameMenu, "mission_text_current").GetComponent<Text>().text; } }
 
 	static Sprite Icon(int n) { return Play.Child(Play.Screens.missionMenu, "mission" + n).GetComponent<Image>().sprite; }
@@ -97,7 +92,7 @@ public class MissionTests
 		Play.StartRun();
 		MissionController m = Play.Missions;
 		m.startMission(5, 1);
-		Assert.Equal(0, Saved(5).value);
+		Assert.Equal(0, Play.Mission(5).value);
 		Assert.Equal("Mission 1: 0/3", Current);
 
 		// Mission 2 counts from the km at its first report, kept afterwards
@@ -107,16 +102,16 @@ public class MissionTests
 		PlayerPrefs.SetInt("countkm", 9);
 		m.startMission(2, 11);
 		Assert.Equal("Mission 2: 4/5", Current);
-		Assert.Equal(4, Saved(2).value);
+		Assert.Equal(4, Play.Mission(2).value);
 
 		// Mission 9 compares each report to its target
 		Done(8);
 		m.startMission(9, 9999);
 		Assert.Equal("Mission 9: 9999/10000", Current);
-		Assert.Equal(0, Saved(9).value);
+		Assert.Equal(0, Play.Mission(9).value);
 		m.startMission(9, 10000);
-		Assert.True(Saved(9).completed);
-		Assert.Equal(10000, Saved(9).value);
+		Assert.True(Play.Mission(9).completed);
+		Assert.Equal(10000, Play.Mission(9).value);
 		Assert.True(Play.Active("missionComplete"));
 		Assert.Equal(Enums.TrainState.StopAll, MainController.trainState);
 
@@ -125,7 +120,7 @@ public class MissionTests
 		Done(19);
 		Play.Run("press speed_slider");
 		m.startMission(20, 100000);
-		Assert.True(Saved(20).completed);
+		Assert.True(Play.Mission(20).completed);
 		Assert.False(Play.Active("missionComplete"));
 		Assert.Equal(Enums.TrainState.Move, MainController.trainState);
 		Assert.Equal("Missions 20/20", Play.Text("mission_text"));
@@ -145,11 +140,11 @@ public class MissionTests
 		// Train 1 has 3 wagons; reserve wagons at 1000 each
 		Play.Run("click setprefs", "click wagon1_buy", "click box_yes", "click wagon1_buy", "click box_yes");
 		Assert.Equal("Mission 15: 5/6", Current);
-		Assert.False(Saved(15).completed);
+		Assert.False(Play.Mission(15).completed);
 		Play.Run("click wagon1_buy", "click box_yes");
 		Assert.Equal(0, Play.Money);
 		Assert.Equal("Mission 15 completed!", Play.Text("missionnum"));
-		Assert.Equal(6, Saved(15).value);
+		Assert.Equal(6, Play.Mission(15).value);
 	}
 
 	[Fact]
@@ -159,11 +154,11 @@ public class MissionTests
 		PlayerPrefs.SetInt("mission1station", 1);
 		PlayerPrefs.SetInt("mission1", 0);
 		Play.Launch(keepPrefs: true);
-		Assert.Equal(1, Saved(1).value);
+		Assert.Equal(1, Play.Mission(1).value);
 		// Progress after the migration, then a second launch over the same old keys
 		Play.Missions.startMission(1, 1);
 		Play.Launch(keepPrefs: true);
-		Assert.Equal(2, Saved(1).value);
+		Assert.Equal(2, Play.Mission(1).value);
 	}
 
 	[Fact]

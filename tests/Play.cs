@@ -99,5 +99,20 @@ static class Play
 		return SFun.getChildGameObject(panel, name);
 	}
 
+	/// <summary>The confirmation box shows this text, with yes and no, or with ok only.</summary>
+	public static void AssertBox(string text, bool yesNo)
+	{
+		Assert.Equal(text, Text("box_text"));
+		Assert.Equal(yesNo, Active("box_yes"));
+		Assert.Equal(yesNo, Active("box_no"));
+		Assert.Equal(!yesNo, Active("box_ok"));
+	}
+
+	/// <summary>The saved entry of mission n.</summary>
+	public static MissionController.Mission Mission(int n)
+	{
+		return JsonUtility.FromJson<MissionController.Mission>(PlayerPrefs.GetString("mission" + n));
+	}
+
 	public static int Money { get { return PlayerPrefs.GetInt("allmoney"); } }
 }

@@ -10,11 +10,6 @@ public class ScreenTests
 
 	static Sprite TrainSprite(int train) { return Choose("choose" + train).GetComponent<Image>().sprite; }
 
-	static MissionController.Mission Mission(int num)
-	{
-		return JsonUtility.FromJson<MissionController.Mission>(PlayerPrefs.GetString("mission" + num));
-	}
-
 	// The active clones under gameScreen whose name starts so
 	static List<Transform> Built(string name)
 	{
@@ -23,14 +18,6 @@ public class ScreenTests
 			if (t.gameObject.activeSelf && t.name.StartsWith(name))
 				found.Add(t);
 		return found;
-	}
-
-	static void AssertBox(string text, bool yesNo)
-	{
-		Assert.Equal(text, Play.Text("box_text"));
-		Assert.Equal(yesNo, Play.Active("box_yes"));
-		Assert.Equal(yesNo, Play.Active("box_no"));
-		Assert.Equal(!yesNo, Play.Active("box_ok"));
 	}
 
 	[Fact]
@@ -42,15 +29,15 @@ public class ScreenTests
 		Assert.True(Play.Active("choose1_select"));
 
 		Play.Run("click choose2");
-		AssertBox(LanguageController.showAdsS[0], true);
+		Play.AssertBox(LanguageController.showAdsS[0], true);
 		Play.Run("click box_yes", "wait 0.04");
 		Assert.Equal(1, PlayerPrefs.GetInt("choose2"));
 		Assert.Same(Play.Main.allTrainSprites[1].chooseOpen, TrainSprite(2));
 
 		Play.Run("click choose3");
-		AssertBox(LanguageController.buyTrainS[0], true);
+		Play.AssertBox(LanguageController.buyTrainS[0], true);
 		Play.Run("click box_yes");
-		AssertBox(LanguageController.noMoneyS[0], false);
+		Play.AssertBox(LanguageController.noMoneyS[0], false);
 		Assert.Equal(3000, Play.Money);
 		Assert.Equal(0, PlayerPrefs.GetInt("choose3"));
 	}
@@ -73,12 +60,12 @@ public class ScreenTests
 		Play.Run("click choose2", "click box_yes", "wait 0.04");
 		Assert.Equal(0, PlayerPrefs.GetInt("choose2"));
 		Assert.Same(Play.Main.allTrainSprites[1].chooseLocked, TrainSprite(2));
-		Assert.False(Mission(11).completed);
+		Assert.False(Play.Mission(11).completed);
 
 		Advertisement.ReportNext(ShowResult.Finished);
 		Play.Run("click choose2", "click box_yes");
 		Assert.Equal(1, PlayerPrefs.GetInt("choose2"));
-		Assert.True(Mission(11).completed);
+		Assert.True(Play.Mission(11).completed);
 		Assert.Equal("Mission 11 completed!", Play.Text("missionnum"));
 	}
 
@@ -180,7 +167,7 @@ public class ScreenTests
 		Assert.Equal(Enums.TrainState.Stop, MainController.trainState);
 
 		Play.Run("click mission_text_current");
-		AssertBox("Mission 1\nStop at 3 stations.", false);
+		Play.AssertBox("Mission 1\nStop at 3 stations.", false);
 		Assert.Equal(Enums.TrainState.StopAll, MainController.trainState);
 		Play.Run("click box_ok");
 		Assert.False(Play.Screens.boxMenu.activeSelf);

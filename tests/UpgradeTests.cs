@@ -8,20 +8,13 @@ public class UpgradeTests
 
 	static Train.Prefs Saved(int train) { return JsonUtility.FromJson<Train.Prefs>(PlayerPrefs.GetString("trainprefs" + train)); }
 
-	static void AssertBox(string text, bool yesNo)
-	{
-		Assert.Equal(text, Play.Text("box_text"));
-		Assert.Equal(yesNo, Play.Active("box_yes") && Play.Active("box_no"));
-		Assert.Equal(!yesNo, Play.Active("box_ok"));
-	}
-
 	[Fact]
 	public void BuyingAnEngineThroughTheBoxPaysFitsAndSaves()
 	{
 		Play.StartRun(1);
 		PlayerPrefs.SetString("trainprefs2", "{\"wagonReserve\":7}");
 		Play.Run("click setprefs", "click engine2");
-		AssertBox("Buy for 2000 $?", true);
+		Play.AssertBox("Buy for 2000 $?", true);
 		Play.Run("click box_yes");
 
 		Assert.Equal(1000, Play.Money);
@@ -33,7 +26,7 @@ public class UpgradeTests
 
 		// Another box, answered no
 		Play.Run("click engine3");
-		AssertBox("Buy for 8000 $?", true);
+		Play.AssertBox("Buy for 8000 $?", true);
 		Play.Run("click box_no");
 		Assert.False(Play.Active("boxMenu"));
 		Assert.Equal(1000, Play.Money);
@@ -45,7 +38,7 @@ public class UpgradeTests
 	{
 		Play.StartRun(1);
 		Play.Run("click setprefs", "click engine3", "click box_yes");
-		AssertBox("Not enough money", false);
+		Play.AssertBox("Not enough money", false);
 		Play.Run("click box_ok");
 		Assert.Equal(3000, Play.Money);
 		Assert.Equal(0, Saved(1).currentEngine);
@@ -74,7 +67,7 @@ public class UpgradeTests
 		Assert.Equal("4/10", Play.Text("wagon_count"));
 
 		Play.Run("click wagon4");
-		AssertBox("Sell for 300 $?", true);
+		Play.AssertBox("Sell for 300 $?", true);
 		Play.Run("click box_yes");
 		Assert.Equal(9300, Play.Money);
 		Assert.Equal("3/10", Play.Text("wagon_count"));
@@ -82,7 +75,7 @@ public class UpgradeTests
 
 		// The train's own wagons stay
 		Play.Run("click wagon3");
-		AssertBox(LanguageController.noSellS[0], false);
+		Play.AssertBox(LanguageController.noSellS[0], false);
 		Play.Run("click box_ok");
 
 		for (int i = 0; i < 7; i++)
@@ -92,9 +85,9 @@ public class UpgradeTests
 
 		// Full: no box to buy, and nothing sent to the store
 		string log = Play.Run("click wagon1_buy");
-		AssertBox(LanguageController.noBuyS[0], false);
+		Play.AssertBox(LanguageController.noBuyS[0], false);
 		log += Play.Run("click box_ok", "click wagon3_buy");
-		AssertBox(LanguageController.noBuyS[0], false);
+		Play.AssertBox(LanguageController.noBuyS[0], false);
 		Assert.DoesNotContain("Store:", log);
 		Assert.Equal(2300, Play.Money);
 		Assert.Equal(10, Saved(1).wagonReserve);
