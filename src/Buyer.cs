@@ -101,8 +101,7 @@ public class Buyer : MonoBehaviour {
 		}
 		mc.countWagons.text=allWag.ToString();
 
-		// Stop must be exactly 2 here, while engine and brake need at least 2.
-		if(mc.currentPrefs.currentBrake >= 2 && mc.currentPrefs.currentEngine >= 2 && mc.currentPrefs.currentStop == 2){
+		if(mc.currentPrefs.currentBrake >= 2 && mc.currentPrefs.currentEngine >= 2 && mc.currentPrefs.currentStop >= 2){
 			GetComponent<MissionController>().startMission(14, 1);
 		}
 		GetComponent<MissionController>().startMission(15, allWag);
@@ -216,9 +215,9 @@ public class Buyer : MonoBehaviour {
 		else if(SFun.getChildGameObject(sc.prefsMenu, "wagon" + num).GetComponent<Image>().sprite == mc.wagonSprites.wagonSV)
 			num = 3;
 
-		// A reserve wagon pays back 30% of its price, so a price of 10000 gives 3000. Every other
-		// type pays a flat 100000.
-		if(num <= 1)
+		// Each wagon type pays back 30% of its price, so a price of 10000 gives 3000. A slot whose
+		// sprite matched no type pays a flat 100000.
+		if(num <= 3)
 			addMoney = (int)(pricesWagons[num-1]*0.3f);
 		else
 			addMoney = 100000;

@@ -753,7 +753,7 @@ public class MainController : MonoBehaviour {
 				PlayerPrefs.SetInt("countkm", countKmMain);
 			}
 
-			countAllKm.text = string.Empty + countKmMain + " km";
+			countAllKm.text = string.Empty + countKmMain + LanguageController.kmS[LanguageController.langNum];
 
 			gameObject.GetComponent<MissionController>().startMission(2, countKmMain);
 			gameObject.GetComponent<MissionController>().startMission(18, countKmMain);

@@ -218,6 +218,7 @@ public class MissionController : MonoBehaviour {
 		// only shows progress and saves nothing, e.g. 3 against a target of 5 shows "3/5". At or
 		// above it, the report is added to the stored value and normally completes the mission.
 		if((mission == 4 && !missionS.completed) ||
+		   (mission == 8 && !missionS.completed) ||
 		   (mission == 9 && !missionS.completed) ||
 		   (mission == 10 && !missionS.completed) ||
 		   (mission == 13 && !missionS.completed) ||

@@ -104,14 +104,15 @@ public class MissionTests
 		Assert.Equal("Mission 2: 4/5", Current);
 		Assert.Equal(4, Play.Mission(2).value);
 
-		// Mission 9 compares each report to its target
-		Done(8);
-		m.startMission(9, 9999);
-		Assert.Equal("Mission 9: 9999/10000", Current);
-		Assert.Equal(0, Play.Mission(9).value);
-		m.startMission(9, 10000);
-		Assert.True(Play.Mission(9).completed);
-		Assert.Equal(10000, Play.Mission(9).value);
+		// Mission 8 compares each report (the speed, every frame) to its target
+		Done(7);
+		m.startMission(8, 149);
+		m.startMission(8, 149);
+		Assert.Equal("Mission 8: 149/150", Current);
+		Assert.Equal(0, Play.Mission(8).value);
+		m.startMission(8, 150);
+		Assert.True(Play.Mission(8).completed);
+		Assert.Equal(150, Play.Mission(8).value);
 		Assert.True(Play.Active("missionComplete"));
 		Assert.Equal(Enums.TrainState.StopAll, MainController.trainState);
 
@@ -128,7 +129,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void WipersCompleteMissionSixAndSixWagonsCompleteMissionFifteen()
+	public void WipersCompleteMissionSixStoreStopCompletesFourteenAndSixWagonsFifteen()
 	{
 		Play.StartRun();
 		Done(5);
@@ -136,7 +137,13 @@ public class MissionTests
 		Assert.Equal("Mission 6 completed!", Play.Text("missionnum"));
 
 		Play.Run("click missioncomplete_ok", "click missionnext_ok");
-		Done(14);
+		// Engine and brake of level 3, the store's stop level 4
+		Done(13);
+		PlayerPrefs.SetString("trainprefs1", "{\"wagonReserve\":3,\"currentEngine\":2,\"currentBrake\":2,\"currentStop\":3}");
+		Play.Run("key Escape", "click start", "click choose1", "click next");
+		Assert.Equal("Mission 14 completed!", Play.Text("missionnum"));
+
+		Play.Run("click missioncomplete_ok", "click missionnext_ok");
 		// Train 1 has 3 wagons; reserve wagons at 1000 each
 		Play.Run("click setprefs", "click wagon1_buy", "click box_yes", "click wagon1_buy", "click box_yes");
 		Assert.Equal("Mission 15: 5/6", Current);

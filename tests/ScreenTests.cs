@@ -99,6 +99,8 @@ public class ScreenTests
 		Assert.Equal("Двигатель", Choose("choose1_engine").GetComponent<Text>().text);
 		Play.Run("click start", "click choose1", "click next");
 		Assert.Equal("Открой двери, чтобы впустить пассажиров", Play.Text("tutor_text"));
+		Play.Run("press speed_slider", "slide speed_slider 120", "wait 1");
+		Assert.Equal("0 км", Play.Text("countkm"));
 
 		Play.Launch(SystemLanguage.German);
 		Assert.Equal(0, LanguageController.langNum);

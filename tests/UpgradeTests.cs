@@ -73,6 +73,13 @@ public class UpgradeTests
 		Assert.Equal("3/10", Play.Text("wagon_count"));
 		Assert.Equal(3, Saved(1).wagonReserve);
 
+		// Each type pays back 30% of its price: a coupe bought for 3000
+		Play.Run("click wagon2_buy", "click box_yes", "click wagon4");
+		Play.AssertBox("Sell for 900 $?", true);
+		Play.Run("click box_yes");
+		Assert.Equal(7200, Play.Money);
+		Assert.Equal(0, Saved(1).wagonCoupe);
+
 		// The train's own wagons stay
 		Play.Run("click wagon3");
 		Play.AssertBox(LanguageController.noSellS[0], false);
@@ -81,7 +88,7 @@ public class UpgradeTests
 		for (int i = 0; i < 7; i++)
 			Play.Run("click wagon1_buy", "click box_yes");
 		Assert.Equal("10/10", Play.Text("wagon_count"));
-		Assert.Equal(2300, Play.Money);
+		Assert.Equal(200, Play.Money);
 
 		// Full: no box to buy, and nothing sent to the store
 		string log = Play.Run("click wagon1_buy");
@@ -89,7 +96,7 @@ public class UpgradeTests
 		log += Play.Run("click box_ok", "click wagon3_buy");
 		Play.AssertBox(LanguageController.noBuyS[0], false);
 		Assert.DoesNotContain("Store:", log);
-		Assert.Equal(2300, Play.Money);
+		Assert.Equal(200, Play.Money);
 		Assert.Equal(10, Saved(1).wagonReserve);
 	}
 }
