@@ -31,6 +31,15 @@ public static class Scene
 		admob.bannerId = "banner-id";
 		admob.interstitialId = "interstitial-id";
 		mc.ads.AddComponent<OpenTrain>();
+		// The earlier version's controller, not enabled: only its Share serves the cabins' share button
+		GameObject share = Make("manager", null);
+		Manager manager = share.AddComponent<Manager>();
+		manager.enabled = false;
+		share.AddComponent<ShareBunch>();
+		manager.shareMenu = Make("shareMenu", null, false);
+		Txt("countpasstravel_share", manager.shareMenu);
+		Txt("countkm_share", manager.shareMenu);
+		Btn("share_close", manager.shareMenu, manager.ShareClose);
 		mc.audios = Make("audios", null);
 		for (int i = 0; i < 29; i++)
 			mc.audios.AddComponent<AudioSource>();
@@ -83,7 +92,7 @@ public static class Scene
 			Make("speed_arrow", cabin);
 			Make("taho_arrow", cabin);
 			Btn("doors", cabin, mc.closeDoors);
-			Btn("share", cabin, null);
+			Btn("share", cabin, manager.Share);
 			Btn("beep", cabin, mc.beepButton);
 			Btn("wiper", cabin, mc.wiperButton);
 			Make("wiper1", cabin).AddComponent<Animation>();

@@ -108,6 +108,23 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void ShareShowsTheSavedTotalsHandsTheScreenToTheShareSheetAndCloses()
+	{
+		Play.StartRun();
+		PlayerPrefs.SetInt("countpasstravel", 120);
+		PlayerPrefs.SetInt("countkm", 7);
+		Play.Run("click share");
+		Assert.Equal("Passengers\ncarried\n120", Play.Text("countpasstravel_share"));
+		Assert.Equal("Passed\nkilometers\n7", Play.Text("countkm_share"));
+		string size = (int)(Screen.width * 0.4) + "x" + (int)(Screen.height * 0.75);
+		Assert.Contains("https://share.example/train (" + size + ")", Play.Run("wait 0.04"));
+
+		Play.Run("click share_close", "press speed_slider", "slide speed_slider 120", "wait 1");
+		Assert.False(Play.Active("shareMenu"));
+		Assert.True(Play.Speed > 0);
+	}
+
+	[Fact]
 	public void EscapeFromTheGameShowsTheInterstitialAndResetsTheRun()
 	{
 		Play.StartRun();
