@@ -31,7 +31,7 @@ public static class Scene
 		admob.bannerId = "banner-id";
 		admob.interstitialId = "interstitial-id";
 		mc.ads.AddComponent<OpenTrain>();
-		// The earlier version's controller, not enabled: only its Share serves the cabins' share button
+		// The earlier version's controller, not enabled: only its Share and ShareClose serve, for the cabins' share button
 		GameObject share = Make("manager", null);
 		Manager manager = share.AddComponent<Manager>();
 		manager.enabled = false;
