@@ -261,7 +261,7 @@ public class Buyer : MonoBehaviour {
         ScreenController sc = GetComponent<ScreenController>();
         string go_name = EventSystem.current.currentSelectedGameObject.name;
         // The one is subtracted to make num zero-based, so "engine4" gives 3. That button passes
-        // the next check only while currentEngine is 3 or less.
+        // the next check only while currentEngine is 2 or less.
         int num = int.Parse(Regex.Replace(go_name, "[^0-9]", string.Empty))-1;
 
         buyedNum = num;

@@ -2029,6 +2029,7 @@ public class MainController : MonoBehaviour {
 		stationDoors = false;
 		startBeep = true;
 		passedStation = false;
+		startSoundTrain = true;
 
 		speedCamera = 0;
 		countObjects = 0;

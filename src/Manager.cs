@@ -702,11 +702,10 @@ public class Manager : MonoBehaviour
                 rotateArrows();
             }
 
-            // The check needs more than one station in the list, so with a single spawned station
-            // nothing fires. Within 1000 units of a station the cabin display lights up. The first
-            // time, tutor5 is shown and motion freezes. tutor5 = 6 marks that this tutorial step
-            // is pending until closeTutor moves it to 5.
-            if (stationArray.Count > 1 && runTrain)
+            // Within 1000 units of a station the cabin display lights up. The first time, tutor5
+            // is shown and motion freezes. tutor5 = 6 marks that this tutorial step is pending
+            // until closeTutor moves it to 5.
+            if (stationArray.Count > 0 && runTrain)
             {
                 for (int i = 0; i < stationArray.Count; i++)
                 {
@@ -829,10 +828,10 @@ public class Manager : MonoBehaviour
         // keeps the station check from calling this method every frame.
         runTrain = false;
 
-        // Only the first cabin's gauge needles are zeroed here. The second cabin's needles keep
-        // their last rotation until rotateArrows runs again.
         speedArrow.transform.rotation = Quaternion.Euler(0, 0, 0);
         tahoArrow.transform.rotation = Quaternion.Euler(0, 0, 0);
+        speedArrow2.transform.rotation = Quaternion.Euler(0, 0, 0);
+        tahoArrow2.transform.rotation = Quaternion.Euler(0, 0, 0);
         targetCam = this.gameObject.transform.position;
 
         getChildGameObject(gameMenu, "display_cabin").SetActive(false);
@@ -1474,11 +1473,11 @@ public class Manager : MonoBehaviour
         tex.Apply();
         if (Application.systemLanguage.ToString() == "Russian")
         {
-            GetComponent<ShareBunch>().ShareTextWithImage("Я вожу поезд в приложении Tain Cab" + url, tex);
+            GetComponent<ShareBunch>().ShareTextWithImage("Я вожу поезд в приложении Train Cab" + url, tex);
         }
         else
         {
-            GetComponent<ShareBunch>().ShareTextWithImage("Я вожу поезд в приложении Tain Cab" + url, tex);
+            GetComponent<ShareBunch>().ShareTextWithImage("I drive a train in the Train Cab app" + url, tex);
         }
     }
 
@@ -1977,6 +1976,7 @@ public class Manager : MonoBehaviour
         // A pending boarding coroutine would otherwise change the passenger count of the next
         // game.
         if (waitPassWaitCour != null) StopCoroutine(waitPassWaitCour);
+        countpasstrain = 0;
 
         allRails.Clear();
         allRails2.Clear();
@@ -2020,6 +2020,9 @@ public class Manager : MonoBehaviour
 
         startMotion = false;
         stopMotion = false;
+        startAddBlock = true;
+        startRepeatRails = true;
+        startSoundTrain = true;
 
         speedSlider.value = 0;
         speedSlider2.value = 0;

@@ -36,10 +36,13 @@ public class OpenTrain : MonoBehaviour
 					break;
 			}
 		};
-		onVideoPlayed(false);
 		if (Advertisement.isReady(rewardedVideoZone))
 		{
 			Advertisement.Show(rewardedVideoZone, opt);
+		}
+		else
+		{
+			onVideoPlayed(false);
 		}
 	}
 }

@@ -33,7 +33,7 @@ public class SendStat : MonoBehaviour
 
 	public void showAD()
 	{
-		if (!advText.Equals(string.Empty) && !advButtonNo.Equals(string.Empty) && !advButtonYes.Equals(string.Empty) && !advPackage.Equals(string.Empty) && Manager.getChildGameObject(showMenu, "image").GetComponent<Image>().sprite != null)
+		if (!string.IsNullOrEmpty(advText) && !string.IsNullOrEmpty(advButtonNo) && !string.IsNullOrEmpty(advButtonYes) && !string.IsNullOrEmpty(advPackage) && Manager.getChildGameObject(showMenu, "image").GetComponent<Image>().sprite != null)
 		{
 			this.showMenu.SetActive(true);
 		}
@@ -43,9 +43,25 @@ public class SendStat : MonoBehaviour
 	{
 		this.showMenu = advMenu;
 		this.myLang = LanguageHelper.Get2LetterISOCodeFromSystemLanguage();
-		string text = this.GET(this.advUrl, "?lang=" + this.myLang + "&package=com.obbenia.traincab").Replace("[", string.Empty).Replace("]", string.Empty);
+		string text;
+		try
+		{
+			text = this.GET(this.advUrl, "lang=" + this.myLang + "&package=com.obbenia.traincab").Replace("[", string.Empty).Replace("]", string.Empty);
+		}
+		catch (WebException)
+		{
+			return;
+		}
 		UnityEngine.Debug.Log(text);
 		Dictionary<string, object> dictionary = Json.Deserialize(text) as Dictionary<string, object>;
+		// A reply that is not a whole pop-up leaves the fields unset, so showAD shows nothing.
+		if (dictionary == null)
+			return;
+		foreach (string key in new string[] { "id", "link", "pkg", "text", "button_yes", "button_no", "image" })
+		{
+			if (!dictionary.ContainsKey(key))
+				return;
+		}
 		this.advId = (string)dictionary["id"];
 		this.advLink = (string)dictionary["link"];
 		this.advPackage = (string)dictionary["pkg"];
@@ -145,6 +161,7 @@ public class SendStat : MonoBehaviour
 			text += value;
 			i = streamReader.Read(array, 0, 256);
 		}
+		streamReader.Close();
 		return text;
 	}
 }

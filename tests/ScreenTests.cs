@@ -67,6 +67,10 @@ public class ScreenTests
 		Assert.Equal(1, PlayerPrefs.GetInt("choose2"));
 		Assert.True(Play.Mission(11).completed);
 		Assert.Equal("Mission 11 completed!", Play.Text("missionnum"));
+
+		List<bool> results = new List<bool>();
+		OpenTrain.showAd(results.Add);
+		Assert.Equal(new[] { true }, results);
 	}
 
 	[Fact]
@@ -117,7 +121,7 @@ public class ScreenTests
 		Assert.Equal("Passengers\ncarried\n120", Play.Text("countpasstravel_share"));
 		Assert.Equal("Passed\nkilometers\n7", Play.Text("countkm_share"));
 		string size = (int)(Screen.width * 0.4) + "x" + (int)(Screen.height * 0.75);
-		Assert.Contains("https://share.example/train (" + size + ")", Play.Run("wait 0.04"));
+		Assert.Contains("Share: I drive a train in the Train Cab app#obbenia https://share.example/train (" + size + ")", Play.Run("wait 0.04"));
 
 		Play.Run("click share_close", "press speed_slider", "slide speed_slider 120", "wait 1");
 		Assert.False(Play.Active("shareMenu"));
