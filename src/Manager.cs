@@ -767,7 +767,7 @@ public class Manager : MonoBehaviour
             newTahoArrowRot = tahoArrow.transform.rotation;
             newTahoArrowRot.x = 0;
             newTahoArrowRot.y = 0;
-            newTahoArrowRot.z = (float)((-speedCamera / 4) * 0.01745329238474369);
+            newTahoArrowRot.z = (-speedCamera / 4) * Mathf.Deg2Rad;
             tahoArrow.transform.rotation = newTahoArrowRot;
         }
         else
@@ -775,7 +775,7 @@ public class Manager : MonoBehaviour
             newTahoArrowRot = tahoArrow2.transform.rotation;
             newTahoArrowRot.x = 0;
             newTahoArrowRot.y = 0;
-            newTahoArrowRot.z = (float)((-speedCamera / 4) * 0.01745329238474369);
+            newTahoArrowRot.z = (-speedCamera / 4) * Mathf.Deg2Rad;
             tahoArrow2.transform.rotation = newTahoArrowRot;
         }
 
@@ -784,7 +784,7 @@ public class Manager : MonoBehaviour
             newSpeedArrowRot = speedArrow.transform.rotation;
             newSpeedArrowRot.x = 0;
             newSpeedArrowRot.y = 0;
-            newSpeedArrowRot.z = (float)((-speedCamera / 2.6) * 0.01745329238474369);
+            newSpeedArrowRot.z = (float)((-speedCamera / 2.6) * Mathf.Deg2Rad);
             speedArrow.transform.rotation = newSpeedArrowRot;
         }
         else
@@ -792,7 +792,7 @@ public class Manager : MonoBehaviour
             newSpeedArrowRot = speedArrow2.transform.rotation;
             newSpeedArrowRot.x = 0;
             newSpeedArrowRot.y = 0;
-            newSpeedArrowRot.z = (float)((-speedCamera / 2.6) * 0.01745329238474369);
+            newSpeedArrowRot.z = (float)((-speedCamera / 2.6) * Mathf.Deg2Rad);
             speedArrow2.transform.rotation = newSpeedArrowRot;
         }
     }
@@ -1019,8 +1019,8 @@ public class Manager : MonoBehaviour
 
                 // Random objects use 40 units per segment instead of 50. For example, segment 10
                 // puts them 450 units ahead where its pillars are 500 ahead, so the scenery drifts
-                // relative to the pillars. This line adds that offset once more to tp3.z, and line
-                // 999 adds it again.
+                // relative to the pillars. This line adds that offset once more to tp3.z, and the
+                // line after these branches adds it again.
                 tp3.z = tp3.z + countObjects * 40 + startZDisplacement;
                 for (int i = 0; i < 7; i++)
                 {
@@ -1750,7 +1750,7 @@ public class Manager : MonoBehaviour
     /// Shows one tutorial panel and hides the others. It centres the highlight circle and the touch
     /// area on the named gameMenu control. The sizes are in pixels, derived from screen width.
     /// </summary>
-    void showTutor(string tutor_num, string tutor_text, int circle_size, int touch_size)
+    void showTutor(string tutor_num, string tutor_target, int circle_size, int touch_size)
     {
         getChildGameObject(tutorialMenu, "tutor1").SetActive(false);
         getChildGameObject(tutorialMenu, "tutor2").SetActive(false);
@@ -1767,9 +1767,9 @@ public class Manager : MonoBehaviour
 
         tutorialMenu.SetActive(true);
 
-        getChildGameObject(tutorialMenu, "tutor_back").transform.position = getChildGameObject(gameMenu, tutor_text).transform.position;
+        getChildGameObject(tutorialMenu, "tutor_back").transform.position = getChildGameObject(gameMenu, tutor_target).transform.position;
         getChildGameObject(tutorialMenu, "tutor_back").GetComponent<RectTransform>().sizeDelta = new Vector2(circle_size, circle_size);
-        getChildGameObject(tutorialMenu, "touch_rect").transform.position = getChildGameObject(gameMenu, tutor_text).transform.position;
+        getChildGameObject(tutorialMenu, "touch_rect").transform.position = getChildGameObject(gameMenu, tutor_target).transform.position;
         getChildGameObject(tutorialMenu, "touch_rect").GetComponent<RectTransform>().sizeDelta = new Vector2(touch_size, touch_size);
     }
 

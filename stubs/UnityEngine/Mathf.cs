@@ -5,6 +5,8 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
+		public const float Deg2Rad = 0.0174532924f;
+
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
