@@ -1853,11 +1853,11 @@ public class MainController : MonoBehaviour {
 				{
 					if (trafficLightArray[a].transform.position.z - 200 <= mainCam.transform.position.z)
 					{
-						object curTraffic = SFun.getChildGameObject(trafficLightArray[a], "red_light");
-						((GameObject)curTraffic).SetActive(false);
+						GameObject curTraffic = SFun.getChildGameObject(trafficLightArray[a], "red_light");
+						curTraffic.SetActive(false);
 
 						curTraffic = SFun.getChildGameObject(trafficLightArray[a], "green_light");
-						((GameObject)curTraffic).SetActive(true);
+						curTraffic.SetActive(true);
 
 						break;
 					}

@@ -6,8 +6,8 @@ public class SetupResolution : MonoBehaviour {
     {
         float cof = 1024 / (float)Screen.height;
         if (cof > 1f) cof = 1f;
-        int targetWidth = (int)((float)Screen.width * cof);
-        int targetHeight = (int)((float)Screen.height * cof);
+        int targetWidth = (int)(Screen.width * cof);
+        int targetHeight = (int)(Screen.height * cof);
         Screen.SetResolution(targetWidth, targetHeight, true, 15);
     }
 

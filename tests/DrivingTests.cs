@@ -4,7 +4,7 @@ using Xunit;
 
 public class DrivingTests
 {
-	// Job 4: doors at the start station, then the lever: engine rates, dials, km, oncoming trains, braking to rest.
+	// Doors at the start station, then the lever: engine rates, dials, km, oncoming trains, braking to rest.
 	[Fact]
 	public void LeverDrivesByEngineRatesCountsKmAndBrakesToRest()
 	{
@@ -55,7 +55,7 @@ public class DrivingTests
 		Assert.True(Rot("speed_arrow") == Quaternion.identity);
 	}
 
-	// Job 5: at the next station the doors stop the train, board, pay, count leavers, then free it.
+	// At the next station the doors stop the train, board, pay, count leavers, then free it.
 	[Fact]
 	public void DoorsAtAStationBoardPayCountLeaversAndCloseOnce()
 	{
